@@ -51,13 +51,14 @@ public class GameController : MonoBehaviour
     void Start()
     {
         GameMenu.Instance.OnReplaySuccess += RestoreGame;
+        NewRound();
     }
 
     // Update is called once per frame
     void Update()
     {
         // Once the countdown ends, GoGame runs every frame until the text hides about 1.5 seconds
-        // later; the start sound plays on each of those frames.
+        // later; the start sound plays on the first of those frames.
         if (countdown > 0)
         {
             GameStarter();
@@ -119,7 +120,7 @@ public class GameController : MonoBehaviour
         linkCharControl.startGame = true;
         startGame = true;
 
-        if (startGameSound != null)
+        if (startGameSound != null && miniTimer == 0)
         {
             SoundPlayer.Instance.Play(startGameSound);
         }

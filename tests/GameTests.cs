@@ -246,14 +246,8 @@ public class GameTests {
     [Fact]
     public void KillsWinTheRoundAndTheFightersDeathLosesIt()
     {
-        GameObject root = Arena.Build();
+        GameController game = Begin();
         Arena.Enemy.AddComponent<QuestEnemyStat>();
-        root.SetActive(true);
-        GameController game = Object.FindObjectOfType<GameController>();
-        while (game.startGame == false)
-        {
-            Arena.Play();
-        }
         Arena.Play(50);
         enemy.TakeDamage(0, 20);
         Assert.Equal(1, game.fragCounter);

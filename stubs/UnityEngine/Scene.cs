@@ -385,7 +385,7 @@ namespace UnityEngine
             MethodInfo method = _script.GetType().GetMethod(_method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             try
             {
-                method?.Invoke(_script, method.GetParameters().Length == 0 ? null : _arguments);
+                method?.Invoke(_script, _arguments);
             }
             catch (TargetInvocationException e)
             {

@@ -227,7 +227,7 @@ public class CharStat : MonoBehaviour {
         // Отключить всех ragdolls
         foreach (Collider ragdollCollider in ragdollColliders)
         {
-            if(ragdollCollider.enabled == true)
+            if(ragdollCollider.enabled == true && ragdollCollider != mainCollider)
             {
                 ragdollCollider.enabled = false;
             }            
@@ -241,7 +241,7 @@ public class CharStat : MonoBehaviour {
 
         foreach (Rigidbody ragdollRigidbody in ragdollRB)
         {
-            if(ragdollRigidbody.isKinematic == false)
+            if(ragdollRigidbody.isKinematic == false && ragdollRigidbody != mainRB)
             {
                 ragdollRigidbody.isKinematic = true;
             }   
@@ -264,7 +264,7 @@ public class CharStat : MonoBehaviour {
         // Включить всех ragdolls
         foreach (Collider ragdollCollider in ragdollColliders)
         {
-            if (ragdollCollider.enabled == false)
+            if (ragdollCollider.enabled == false && ragdollCollider != mainCollider)
             {
                 ragdollCollider.enabled = true;
             }
@@ -278,7 +278,7 @@ public class CharStat : MonoBehaviour {
 
         foreach (Rigidbody ragdollRigidbody in ragdollRB)
         {
-            if (ragdollRigidbody.isKinematic == true)
+            if (ragdollRigidbody.isKinematic == true && ragdollRigidbody != mainRB)
             {
                 ragdollRigidbody.isKinematic = false;
             }
@@ -307,9 +307,8 @@ public class CharStat : MonoBehaviour {
                 // Скорость восстановления в зависимости от скорости игрока
                 if (playerChar == true)
                 {
-                    // The speed term is added every frame, so a fast player recovers much sooner:
-                    // speed 5 adds 0.5 per frame on top of the frame time.
-                    unconsciousCurCD += Time.deltaTime + speed * 0.1f;
+                    // Speed 5 makes the timer run 1.5 times as fast.
+                    unconsciousCurCD += Time.deltaTime + speed * 0.1f * Time.deltaTime;
                 }
                 else
                 {

@@ -151,7 +151,7 @@ public class GrappleThrow : MonoBehaviour {
     /// </summary>
     public void Drop()
     {
-        if (tformBall != null)
+        if (tformBall != null && tformBall.GetComponent<BallStat>().grappler == gameObject)
         {
             // Выкинуть мяч из рук
             // Сделать для него родительский объект Маленьким и отключить фиксированный объект

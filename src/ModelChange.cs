@@ -81,6 +81,8 @@ public class ModelChange : MonoBehaviour {
         // Уничтожить текущую модель ,если она есть
         if (_currentModel != null)
         {
+            // Taken out of the hierarchy now, as Destroy waits for the end of the frame
+            _currentModel.transform.SetParent(null);
             Destroy(_currentModel);
         }
 

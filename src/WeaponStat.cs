@@ -47,10 +47,11 @@ public class WeaponStat : MonoBehaviour {
             // Если наносить урон квестовому противнику ,то получить другой скрипт
             if (questWeapon == true)
             {
-                collider.GetComponent<QuestInputDamage>().DamageTranslate(damage);
+                if (collider.GetComponent<QuestInputDamage>() != null)
+                    collider.GetComponent<QuestInputDamage>().DamageTranslate(damage);
             }
             // Если обычный противник
-            else
+            else if (collider.GetComponent<InputDamage>() != null)
             {
                 collider.GetComponent<InputDamage>().DamageTranslate(damage);
             }

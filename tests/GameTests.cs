@@ -187,6 +187,14 @@ public class GameTests {
         Assert.False(grapple.buttonThrow.activeSelf);
         Assert.Equal(10, ball.GetComponent<Rigidbody>().velocity.z, 3);
         Assert.True(ball.transform.position.z > grapple.throwPoint.position.z);
+
+        // Knocking out the thrower leaves the ball with whoever holds it now
+        GrappleThrow enemyGrapple = Arena.Enemy.GetComponent<GrappleThrow>();
+        ball.transform.position = enemyGrapple.grappleArmPoint.position;
+        enemyGrapple.Grappling();
+        player.TakeDamage(30, 0);
+        Assert.True(ball.grappled);
+        Assert.Equal(Arena.Enemy, ball.grappler);
     }
 
     [Fact]
@@ -345,8 +353,11 @@ public class GameTests {
         ModelChange modelChange = Arena.Player.GetComponent<ModelChange>();
         modelChange.NextModel();
         Assert.Equal(0, PlayerPrefs.GetInt("Models"));
-        Arena.Play(2);
-        Assert.Equal("ModelA(Clone)", player.GetComponentInChildren<RagdollController>().gameObject.name);
+        model = player.GetComponentInChildren<RagdollController>();
+        Assert.Equal("ModelA(Clone)", model.gameObject.name);
+        Assert.False(model.MainMenuChecker);
+        Assert.Equal(model.GetComponentInChildren<Crutch>().transform, Arena.Player.GetComponent<GrappleThrow>().grappleArmPoint);
+        Assert.Equal(model, player.bodyPart.GetComponentInParent<RagdollController>());
         modelChange.PreviousModel();
         Assert.Equal(1, PlayerPrefs.GetInt("Models"));
 

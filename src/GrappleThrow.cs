@@ -137,7 +137,7 @@ public class GrappleThrow : MonoBehaviour {
         tformBall.transform.rotation = throwPoint.rotation;
 
         // Бросок мяча на расстояние
-        tformBall.GetComponent<Rigidbody>().AddForce(tformBall.transform.forward * 10, ForceMode.Impulse); ;
+        tformBall.GetComponent<Rigidbody>().AddForce(tformBall.transform.forward * 10, ForceMode.Impulse);
 
         if (gameObject.name == "Player")
         {

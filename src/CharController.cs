@@ -17,14 +17,14 @@ public class CharController : MonoBehaviour
     GrappleThrow grappleThrowLink;
     PlayerMove playerMoveLink;
     Punching punchingLink;
-    Blocking blokingLink;
+    Blocking blockingLink;
 
     void Awake()
     {
         grappleThrowLink = GetComponent<GrappleThrow>();
         playerMoveLink = GetComponent<PlayerMove>();
         punchingLink = GetComponent<Punching>();
-        blokingLink = GetComponent<Blocking>();
+        blockingLink = GetComponent<Blocking>();
     }
 
     void Start()
@@ -65,12 +65,12 @@ public class CharController : MonoBehaviour
             // Нажатие открыть/закрыть блок
             if(CrossPlatformInputManager.GetButtonDown("Fire3"))
             {
-                blokingLink.BlockingAnim(true);
+                blockingLink.BlockingAnim(true);
                 
             }
             if(CrossPlatformInputManager.GetButtonUp("Fire3"))
             {
-                blokingLink.BlockingAnim(false);
+                blockingLink.BlockingAnim(false);
             }
         }
 

@@ -17,11 +17,11 @@ public class RagdollController : MonoBehaviour {
     {
         // Only runs in Start, so ModelChange has to set this flag before then.
         if(MainMenuChecker == true)
-            ControllRagdoll();
+            ControlRagdoll();
 	}
 	
 	// Отключить физику рэгдолла
-	void ControllRagdoll()
+	void ControlRagdoll()
     {
         // Получить все компоненты RigidBody в этом объекте и поставить их как Кинематику
         _rigidbodys = GetComponentsInChildren<Rigidbody>();
